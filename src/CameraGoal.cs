@@ -92,6 +92,7 @@ public class CameraGoal : MonoBehaviour {
 		MatchManager.isCountdownStarted = false;
 		MatchManager.isMatchPlayed = false;
 		Target = newTarget;
+		EndCameraHangle = endCamera;
 		time = 0;
   }
 
@@ -108,6 +109,7 @@ public class CameraGoal : MonoBehaviour {
 			mainCamera.localPosition = Vector3.Slerp(mainCamera.localPosition, cameraOffset, movingToTargetSpeed * Time.deltaTime);
 			yield return new WaitForEndOfFrame();
 		}
+		EndCameraHangle();
   }
 
 	public void ReturnCamera(AfterAnim endZoomOut) {

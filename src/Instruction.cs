@@ -38,4 +38,12 @@ public class Instruction : MonoBehaviour {
 			PhotonNetwork.LoadLevel(levelName);
 		}
 	}
+
+	/// <summary>
+	/// The instruction panels' play button: loads the level.
+	/// </summary>
+	public void LoadLevel (string levelName)
+	{
+		PhotonNetwork.LoadLevel(levelName);
+	}
 }

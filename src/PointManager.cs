@@ -188,8 +188,8 @@ public class PointManager : MonoBehaviour {
 
 	public FoosballPlayers GetWinningPlayer()
 	{
-		// Player1 wins only after reaching maxPoints. Any other case counts as Player2.
-		if (PointManager._player1Points >= instance.maxPoints)
+		// Player1 wins after reaching maxPoints or with more goals. A draw counts as Player2.
+		if (PointManager._player1Points >= instance.maxPoints || PointManager._player1Points > PointManager._player2Points)
 		{
 			return FoosballPlayers.Player1;
 		}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when an animation (countdown, camera move) has ended.
+/// </summary>
+public delegate void AfterAnim();
