@@ -25,6 +25,12 @@ public static class Host
 		Engine.Register("MainMenu", Scenes.MainMenu);
 		Engine.Register("Match", Scenes.Match);
 		Engine.LoadScene("MainMenu");
+		Commands(input);
+	}
+
+	/// <summary>Carries out commands on the scene as it stands.</summary>
+	public static void Commands(TextReader input)
+	{
 		string line;
 		while (!Application.hasQuit && (line = input.ReadLine()) != null && line.Trim() != "quit")
 		{

@@ -160,8 +160,8 @@ public static class Scenes
 				GameObject pawn = Make(name + rod.Item1 + "Pawn" + (i + 1), pipe, i == 0 ? -1.5f : 1.5f, -1, 0, "Pawn");
 				Box(pawn, 0.3f, 1, 0.3f);
 				Pawn figure = pawn.AddComponent<Pawn>();
-				// The foot faces the pawn's own goal; the side it kicks toward is behind it.
-				figure.pawnPoint = Make("PawnPoint", pawn, 0, -0.4f);
+				// The foot, at the ball's height, faces its own goal; it kicks toward the side behind it.
+				figure.pawnPoint = Make("PawnPoint", pawn, 0, 0);
 				figure.pawnPoint.transform.localRotation = Quaternion.Euler(0, side == FoosballPlayers.Player1 ? 0 : 180, 0);
 				figure.cameraPivot = Make("CameraPivot", pawn).transform;
 			}
