@@ -75,6 +75,7 @@ public static class Host
 			case "click":
 				string[] call = w[1].Split('.');
 				object target = FindComponent(call[0]) ?? (object)Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == call[0])?.gameObject;
+				if (target == null) throw new ArgumentException("nothing active is named " + call[0]);
 				MethodInfo method = target.GetType().GetMethods()
 					.First(m => m.Name == call[1] && m.GetParameters().Length == (arg == null ? 0 : 1));
 				method.Invoke(method.IsStatic ? null : target, arg == null ? null : new[] { Value(arg, method.GetParameters()[0].ParameterType) });
