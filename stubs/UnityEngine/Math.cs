@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -46,7 +45,6 @@ namespace UnityEngine
 		}
 		internal N.Vector3 N { get { return new N.Vector3(x, y, z); } }
 		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Quaternion

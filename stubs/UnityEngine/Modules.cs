@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.frameTime * timeScale; } }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch
 	{
@@ -103,7 +103,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+	public enum ForceMode { VelocityChange }
 
 	public class Rigidbody : Component
 	{
