@@ -74,6 +74,12 @@ public class MatchTests
 		Then("swipe up");
 		Shoot(new Vector3(-1.5f, 0, -1), new Vector3(-1.5f, 0, -3), 0.2f);
 		Assert.Equal(12, BallVelocity.magnitude, 3);
+
+		// In physics mode the pawn is solid: the ball bounces off and remembers it.
+		Run("wait 0.1", "click MatchSettings.ChangeDifficultyLevel -1", "click Instruction.LoadLevel Match", "wait 3.1");
+		Assert.Contains("sound Hit", Shoot(new Vector3(-1.5f, 0, -1), new Vector3(-1.5f, 0, -3), 0.2f));
+		Assert.Equal(5, BallVelocity.z, 3);
+		Assert.Same(Named("Player1AttackPawn1").GetComponent<Pawn>(), Find<BallMovement>().GetLastKickPawn());
 	}
 
 	[Fact]
