@@ -101,6 +101,7 @@ public static class Host
 			case "rpc": PhotonNetwork.ReceiveRpc(w[2], w.Skip(3).Select(a => int.TryParse(a, out int i) ? (object)i : a).ToArray()); break;
 			case "leave": PhotonNetwork.OtherPlayerLeft(); break;
 			case "lost": PhotonNetwork.Disconnect(); break;
+			default: Console.WriteLine("unknown command: photon " + w[1]); break;
 		}
 	}
 
