@@ -8,7 +8,7 @@ public class CountdownTimer : MonoBehaviour {
 	AudioSource audioSource;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
     animator = GetComponent<Animator>();
 		audioSource = gameObject.GetComponent<AudioSource>();
   }

@@ -22,6 +22,10 @@ public class MatchSettings : MonoBehaviour
 
 	void UpdateTexts ()
 	{
+		if (gameData == null)
+		{
+			return;	
+		}
 		difficultyLevelText.text = gameData.difficultyLevel.ToString ();
 
 		// Polish plural forms: 1 takes one ending, 2 to 4 another, and 0 or 5 and above a third.

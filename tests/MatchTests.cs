@@ -105,10 +105,17 @@ public class MatchTests
 		Assert.Contains("sound Win", output);
 		Assert.Equal(0.5f, Named("Player1Score1").transform.localPosition.z, 3);
 
+		// A countdown that the scene keeps hidden until its first start still plays.
+		GameObject hidden = new GameObject("HiddenCountdown");
+		hidden.SetActive(false);
+		hidden.AddComponent<Animator>().AddClip("Countdown", 3, "EndAnimator");
+		hidden.AddComponent<AudioSource>();
+		Find<MatchManager>().countdownTimer = hidden.AddComponent<CountdownTimer>();
 		output = Then("click MatchManager.RestartMatchButton", "show");
 		Assert.True(Shows(output, "text Player1ScoreText = 0"));
 		Assert.Equal(0, Named("Player1Score1").transform.localPosition.z, 3);
 		Assert.Equal(0, Named("Player2Score1").transform.localPosition.z, 3);
+		Assert.Contains("sound HiddenCountdown", Then("wait 3.1"));
 	}
 
 	[Fact]
