@@ -15,6 +15,7 @@ public class MatchSettings : MonoBehaviour
 		if (gameData == null)
 		{
 			Debug.LogError("No game data: using basic settings");
+			return;
 		}
 		
 		UpdateTexts();
@@ -22,10 +23,6 @@ public class MatchSettings : MonoBehaviour
 
 	void UpdateTexts ()
 	{
-		if (gameData == null)
-		{
-			return;	
-		}
 		difficultyLevelText.text = gameData.difficultyLevel.ToString ();
 
 		// Polish plural forms: 1 takes one ending, 2 to 4 another, and 0 or 5 and above a third.
